@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class AnchorPoint : MonoBehaviour
+{
+    private const float radius = 0.5f;
+
+    /// <summary>
+    /// Editor-only circle of radius 0.5. The loop passes degrees to functions taking radians, so
+    /// segments jump around the circle.
+    /// </summary>
+    private void OnDrawGizmos()
+    {
+        Gizmos.color = Color.green;
+
+        var prevPos = Vector3.zero;
+
+        //DrawTail
+        for (var i = 0; i < 360; i++)
+        {
+            var x = radius * Mathf.Cos(i);
+            var y = radius * Mathf.Sin(i);
+
+            Vector3 newPos = transform.position + new Vector3(x, y, 0);
+
+            // Skips the first segment, which would otherwise start at the world origin.
+            if (prevPos != Vector3.zero)
+            {
+                Gizmos.DrawLine(prevPos, newPos);
+            }
+
+            prevPos = newPos;
+        }
+    }
+}

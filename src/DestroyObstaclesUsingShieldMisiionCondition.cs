@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress comes from OnDestroyBarrelWithShield.
+/// </summary>
+public class DestroyObstaclesUsingShieldMisiionCondition : MissionConditionBase {
+    public override void Init() {
+        base.Init();
+        StatisticManager.OnDestroyBarrelWithShield += CheckoutMission;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members of its own to TrailDependencyObject.
+/// </summary>
+public class EnvironmentObject : TrailDependencyObject
+{
+    
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress comes from OnPointsUpdate.
+/// </summary>
+public class GetPointsMissionCondition : MissionConditionBase {
+    public override void Init() {
+        base.Init();
+        StatisticManager.OnPointsUpdate += CheckoutMission;
+    }
+}
