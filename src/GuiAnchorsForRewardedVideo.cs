@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
 /// Slides in the rewarded video button when an ad is ready and grants 20 anchors after a completed

@@ -1,7 +1,5 @@
 using System;
 using CustomTools.Extensions.Core.Action;
-using SWS;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -13,7 +13,7 @@ public class GuiScaleAnimation : MonoBehaviour
     private float animationTime = 0.2f;
     public bool EndCoroutine;
 
-    public void StartAnimation(bool isRevealing, float delay)
+    public void StartAnimation(bool isRevealing, float delay = 0)
     {
         // Stopping earlier runs keeps two animations from fighting over the scale when one is
         // restarted mid-way.

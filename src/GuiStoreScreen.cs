@@ -139,7 +139,7 @@ public class GuiStoreScreen : GuiBase
 
     void Update()
     {
-        if (swipeControl.Direstion != Directions.None)
+        if (swipeControl.Direstion != SwipeDirection.None)
         {
             // Inverse of the layout position formula: x = -610 rounds back to index 3.
             CurrentBoatindex = Mathf.RoundToInt((horizontalLayoutGroup.anchoredPosition.x + 100) / (-170));

@@ -1,0 +1,9 @@
+/// <summary>
+/// Why a run ended, as reported to analytics.
+/// </summary>
+public enum GameOverReason
+{
+    CrashedOnCoast,
+    CrashedOnBarrel,
+    CatchedByPoliceman
+}
