@@ -110,7 +110,7 @@ namespace Host
             return new Vector2(Number(words[1]), Number(words[2]));
         }
 
-        // What a player can see: active, not scaled to nothing, not faded out, on the screen.
+        // What a player can see: active, not scaled to nothing, not faded out.
 
         private static bool Visible(Component component)
         {
@@ -124,8 +124,7 @@ namespace Host
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
                 if (group != null && group.alpha < 0.01f) return false;
             }
-            Vector3 p = component.transform.position;
-            return p.x >= 0 && p.x <= 1080 && p.y >= 0 && p.y <= 1920;
+            return true;
         }
 
         private static IEnumerable<T> All<T>()
@@ -200,16 +199,16 @@ namespace Host
         {
             Console.Out.WriteLine("-- screen at " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s");
             Dictionary<string, int> seen = new Dictionary<string, int>();
+            ILookup<string, Button> shared = VisibleButtons().ToLookup(BaseName);
             foreach (UIBehaviour element in All<UIBehaviour>().Where(e => (e is Text || e is Button) && Visible(e)))
             {
                 if (element is Button button)
                 {
                     string name = BaseName(button);
                     seen[name] = seen.TryGetValue(name, out int count) ? count + 1 : 1;
-                    bool clone = button.name != name;
                     Text label = button.GetComponentInChildren<Text>();
                     Image icon = button.GetComponent<Image>();
-                    Console.Out.WriteLine("button " + name + (clone ? " [" + seen[name] + "]" : "")
+                    Console.Out.WriteLine("button " + name + (shared[name].Count() > 1 ? " [" + seen[name] + "]" : "")
                         + (label != null && Visible(label) ? " \"" + OneLine(label.text) + "\"" : "")
                         + (icon != null && icon.sprite != null && icon.sprite.name != "" ? " (" + icon.sprite.name + ")" : "")
                         + (Reacts(button) ? "" : " - does not react"));
@@ -230,7 +229,7 @@ namespace Host
             if (player != null && InView(player))
             {
                 float heading = player.GetComponentInChildren<PlayerCollider>().transform.eulerAngles.z;
-                Console.Out.WriteLine("boat " + At(player.transform.position) + " heading " + Mathf.RoundToInt(heading));
+                Console.Out.WriteLine("boat " + At(player.transform.position) + " heading " + Mathf.RoundToInt(heading) % 360);
             }
             foreach (BarrelController barrel in All<BarrelController>().Where(b => b.CurrentAmountOfHealth > 0 && InView(b)))
                 Console.Out.WriteLine("barrel " + At(barrel.transform.position) + " health " + barrel.CurrentAmountOfHealth + "/" + barrel.ClicksToDestroy);

@@ -123,6 +123,9 @@ namespace Host
             RateManager rate = new GameObject("RateManager").Add<RateManager>();
             GameObject sound = new GameObject("SoundController");
             for (int i = 0; i < 4; i++) sound.Add<AudioSource>();
+            AudioSource siren = sound.GetComponents<AudioSource>()[3];
+            siren.clip = AudioClip.Create("siren", 44100, 1, 44100, false);
+            siren.loop = true;
             SoundController soundController = sound.Add<SoundController>();
             foreach (string clip in new[] { "gameMusic", "buttonClick", "boatExplosion", "anchorPicked", "shieldPicked", "barrelExplosion", "barrelTap" })
                 soundController.Set(clip, AudioClip.Create(clip, clip == "gameMusic" ? 44100 * 60 : 22050, 1, 44100, false));

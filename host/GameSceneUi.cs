@@ -232,8 +232,8 @@ namespace Host
             Transform t = screen.transform;
             GuiVkScreen vk = screen.Add<GuiVkScreen>();
             Label("Vk Title", t, "GUI_Vk_Title", 0, 800).Faded();
-            Button logIn = Button("Log In", t, "GUI_Vk_LogIn", 0, 150, vk.LogInOut, true).Faded();
-            Button logOut = Button("Log Out", t, "GUI_Vk_LogOut", 0, 150, vk.LogInOut, true).Faded();
+            Button logIn = Button("Log In", t, "GUI_Vk_LogIn", 0, 150, vk.LogInOut, true);
+            Button logOut = Button("Log Out", t, "GUI_Vk_LogOut", 0, 150, vk.LogInOut, true);
             Button("Game Group", t, "GUI_Vk_GameGroup", 0, -50, vk.JoinOrVisitGameGroup, true).Faded();
             Button("Vk Games", t, "GUI_Vk_VkGames", 0, -200, vk.JoinOrVisitVkGamesGroup, true).Faded();
             Button("Invite Friends", t, "GUI_Vk_Friends", 0, -350, vk.UpdateFriendsList, true).Faded();

@@ -49,9 +49,9 @@ public class DailyBonusManager : MonoBehaviour {
     public bool NeedGetReward {
         get {
             // Due when the last claim was in an earlier local year, or on an earlier day of the
-            // year, and days remain. For example, a claim on 31 Dec followed by 1 Jan is due
-            // because the year is smaller.
-            return ((LastDailyBonusDatetime.Year < DateTime.Now.Year || LastDailyBonusDatetime.DayOfYear < DateTime.Now.DayOfYear) && CurrentDailyBonusNumber < DailyBonuses.Length);
+            // year, and the current day is one of the bonus days. For example, a claim on 31 Dec
+            // followed by 1 Jan is due because the year is smaller.
+            return ((LastDailyBonusDatetime.Year < DateTime.Now.Year || LastDailyBonusDatetime.DayOfYear < DateTime.Now.DayOfYear) && CurrentDailyBonusNumber <= DailyBonuses.Length);
         }
     }
 

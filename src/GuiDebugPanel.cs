@@ -35,6 +35,7 @@ public class GuiDebugPanel : MonoBehaviour
     
     public void ShowRewarded()
     {
+        AdManager.Instance.ShowRewardedVideo();
     }
 
     public void ShowInterstitial()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MoreMountains.NiceVibrations;
 
 public class VibroSoundView : SettingButtonBase
 {
@@ -7,6 +8,7 @@ public class VibroSoundView : SettingButtonBase
         base.UpdateState();
         // Saved after the base flip, matching the shown sprite.
         SettingsController.TurnVibro = isOn;
+        MMVibrationManager.SetHapticsActive(isOn);
     }
 
     protected override void Init()
@@ -14,6 +16,7 @@ public class VibroSoundView : SettingButtonBase
         base.Init();
         // Sprite follows the saved vibration setting at startup.
         isOn = SettingsController.TurnVibro;
+        MMVibrationManager.SetHapticsActive(isOn);
         ChangeSprite();
     }
 }

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game through the host, as a new process would: the game's and the plug-ins'
+    /// static state back to its initial values, empty preferences, output captured.
+    /// </summary>
+    public sealed class Session : IDisposable
+    {
+        private readonly StringWriter output = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+        private int read;
+
+        /// <summary>
+        /// With menu, waits out the loading screen and the menu's opening; the daily bonus is not
+        /// due unless asked.
+        /// </summary>
+        public Session(bool menu = true, bool dailyDue = false, Action prefs = null, string prefsPath = null)
+        {
+            Console.SetOut(output);
+            foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, value);
+            GameHost.Start(prefsPath, () =>
+            {
+                if (!dailyDue) PlayerPrefs.SetString("LastDailyBonusTime", DateTime.Now.ToBinary().ToString());
+                prefs?.Invoke();
+            });
+            if (menu) Run("wait 4");
+        }
+
+        /// <summary>
+        /// Every static field of the game and the plug-ins as it was before any game ran.
+        /// </summary>
+        private static readonly List<(FieldInfo field, object value)> initialStatics = new[] { typeof(GameController).Assembly, typeof(AppsFlyer).Assembly }
+            .SelectMany(assembly => assembly.GetTypes())
+            .Where(type => !type.IsDefined(typeof(CompilerGeneratedAttribute)) && !type.ContainsGenericParameters)
+            .SelectMany(type =>
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                return type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            })
+            .Where(field => !field.IsLiteral && !field.IsInitOnly)
+            .Select(field => (field, field.GetValue(null)))
+            .ToList();
+
+        /// <summary>
+        /// Runs typed commands and returns what they printed.
+        /// </summary>
+        public string Run(params string[] commands)
+        {
+            foreach (string command in commands) GameHost.Execute(command);
+            string all = output.ToString();
+            string printed = all.Substring(read);
+            read = all.Length;
+            return printed;
+        }
+
+        public string Output
+        {
+            get { return output.ToString(); }
+        }
+
+        public GameController Game
+        {
+            get { return GameController.Instance; }
+        }
+
+        public static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        public static T[] FindAll<T>()
+        {
+            return EngineHost.Roots().SelectMany(root => root.GetComponentsInChildren<T>()).ToArray();
+        }
+
+        /// <summary>
+        /// Clicks Play and waits out the 3 s preparation.
+        /// </summary>
+        public void Play()
+        {
+            Run("click Play", "wait 3.2");
+            Assert.Equal(GameStatus.Game, Game.CurrentGameStatus);
+        }
+
+        /// <summary>
+        /// Steers with the wheel toward the river ahead (the police path of the tiles) for up to
+        /// that many seconds of the run, and lets go.
+        /// </summary>
+        public void Steer(float seconds)
+        {
+            Transform ship = Game.CurrentPlayer.GetComponentInChildren<PlayerCollider>().transform;
+            double finger = 90;
+            Run("touch 540 600");
+            for (float end = Time.time + seconds; Time.time < end && Game.CurrentGameStatus == GameStatus.Game;)
+            {
+                Vector3 boat = Game.CurrentPlayer.transform.position;
+                Vector3 ahead = FindAll<Tail>().SelectMany(t => t.GetPoliceMovementPoints())
+                    .Where(p => p.y > boat.y + 2.5f).OrderBy(p => p.y).First();
+                double wanted = Math.Atan2(boat.x - ahead.x, ahead.y - boat.y) * 180 / Math.PI;
+                double error = ((wanted - ship.eulerAngles.z) % 360 + 540) % 360 - 180;
+                finger += Math.Clamp(error / 0.6, -60, 60);
+                double radians = finger * Math.PI / 180;
+                Run(FormattableString.Invariant($"move {540 + 250 * Math.Cos(radians):F0} {350 + 250 * Math.Sin(radians):F0}"), "wait 0.1");
+            }
+            Run("release");
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+        }
+    }
+}
