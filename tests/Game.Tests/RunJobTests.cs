@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,12 @@ namespace Game.Tests
     public class RunJobTests
     {
         private const string SteerRight = "move 790 350";
+
+        private static string Tap(Component target)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(target.transform.position);
+            return FormattableString.Invariant($"tap {at.x:F0} {at.y:F0}");
+        }
 
         [Fact]
         public void LoadingScreenOpensTheGameSceneAfterThreeSeconds()
@@ -74,15 +81,14 @@ namespace Game.Tests
         {
             using Session session = new Session();
             session.Play();
+            session.Steer(2);
             BarrelController barrel = Session.FindAll<BarrelController>().First();
             barrel.ClicksToDestroy = 2;
             barrel.gameObject.SetActive(false);
             barrel.gameObject.SetActive(true);
-            Vector3 at = Camera.main.WorldToScreenPoint(barrel.transform.position);
-            string tap = "tap " + at.x + " " + at.y;
-            Assert.Contains("Haptic: MediumImpact", session.Run(tap));
+            Assert.Contains("Haptic: MediumImpact", session.Run(Tap(barrel)));
             Assert.Equal(1, barrel.CurrentAmountOfHealth);
-            Assert.Contains("Haptic: HeavyImpact", session.Run(tap));
+            Assert.Contains("Haptic: HeavyImpact", session.Run(Tap(barrel)));
             Assert.Equal(0, barrel.CurrentAmountOfHealth);
             Assert.Contains(Session.FindAll<ParticleSystem>(), p => p.name == "EasyBarrelDestroy(Clone)");
             session.Run("tap 100 1800");

@@ -86,6 +86,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The component on the active object of that name.
+        /// </summary>
+        public static T Named<T>(string name)
+        {
+            return FindAll<T>().First(c => ((Component)(object)c).name == name);
+        }
+
+        /// <summary>
+        /// Taps the barrel nearest the boat ahead of it.
+        /// </summary>
+        public BarrelController TapBarrel()
+        {
+            float boat = Game.CurrentPlayer.transform.position.y;
+            BarrelController barrel = FindAll<BarrelController>().Where(b => b.transform.position.y > boat && b.CurrentAmountOfHealth > 0)
+                .OrderBy(b => b.transform.position.y).First();
+            Vector3 at = Camera.main.WorldToScreenPoint(barrel.transform.position);
+            Run(FormattableString.Invariant($"tap {at.x:F0} {at.y:F0}"));
+            return barrel;
+        }
+
+        /// <summary>
         /// Clicks Play and waits out the 3 s preparation.
         /// </summary>
         public void Play()
