@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,12 +10,6 @@ namespace Game.Tests
     public class RunJobTests
     {
         private const string SteerRight = "move 790 350";
-
-        private static string Tap(Component target)
-        {
-            Vector3 at = Camera.main.WorldToScreenPoint(target.transform.position);
-            return FormattableString.Invariant($"tap {at.x:F0} {at.y:F0}");
-        }
 
         [Fact]
         public void LoadingScreenOpensTheGameSceneAfterThreeSeconds()
@@ -86,9 +79,9 @@ namespace Game.Tests
             barrel.ClicksToDestroy = 2;
             barrel.gameObject.SetActive(false);
             barrel.gameObject.SetActive(true);
-            Assert.Contains("Haptic: MediumImpact", session.Run(Tap(barrel)));
+            Assert.Contains("Haptic: MediumImpact", session.Run(Session.Tap(barrel)));
             Assert.Equal(1, barrel.CurrentAmountOfHealth);
-            Assert.Contains("Haptic: HeavyImpact", session.Run(Tap(barrel)));
+            Assert.Contains("Haptic: HeavyImpact", session.Run(Session.Tap(barrel)));
             Assert.Equal(0, barrel.CurrentAmountOfHealth);
             Assert.Contains(Session.FindAll<ParticleSystem>(), p => p.name == "EasyBarrelDestroy(Clone)");
             session.Run("tap 100 1800");
@@ -153,6 +146,10 @@ namespace Game.Tests
             Assert.Contains("Appodeal: show REWARDED_VIDEO", session.Run("click Escape For Video", "wait 1"));
             Assert.True(police == null);
             Assert.Equal(GameStatus.Preparation, session.Game.CurrentGameStatus);
+
+            session.Run("wait 3", "touch 540 600", "move 790 350", "wait 0.3", "move 540 100", "wait 0.3", "move 290 350", "wait 0.3", "move 324 475", "wait 0.3", "release", "wait 6");
+            Assert.DoesNotContain("button Escape For Video", session.Run("screen"));
+            Assert.Contains("text Results Points", session.Run("click Give Up", "wait 1.5", "screen"));
         }
 
         [Fact]

@@ -38,6 +38,11 @@ namespace Game.Tests
             if (menu) Run("wait 4");
         }
 
+        static Session()
+        {
+            Environment.SetEnvironmentVariable("LANGUAGE", "en");
+        }
+
         /// <summary>
         /// Every static field of the game and the plug-ins as it was before any game ran.
         /// </summary>
@@ -101,9 +106,17 @@ namespace Game.Tests
             float boat = Game.CurrentPlayer.transform.position.y;
             BarrelController barrel = FindAll<BarrelController>().Where(b => b.transform.position.y > boat && b.CurrentAmountOfHealth > 0)
                 .OrderBy(b => b.transform.position.y).First();
-            Vector3 at = Camera.main.WorldToScreenPoint(barrel.transform.position);
-            Run(FormattableString.Invariant($"tap {at.x:F0} {at.y:F0}"));
+            Run(Tap(barrel));
             return barrel;
+        }
+
+        /// <summary>
+        /// The command that taps where the object is on the screen.
+        /// </summary>
+        public static string Tap(Component target)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(target.transform.position);
+            return FormattableString.Invariant($"tap {at.x:F0} {at.y:F0}");
         }
 
         /// <summary>
