@@ -3,18 +3,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
-    public class Texture : Object
+    public class Texture2D : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+        public int width { get; private set; }
+        public int height { get; private set; }
 
-    public class Texture2D : Texture
-    {
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -42,27 +38,19 @@ namespace UnityEngine
     /// </summary>
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
         public Bounds bounds { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
             Vector3 centre = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0);
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, bounds = new Bounds(centre, size) };
+            return new Sprite { bounds = new Bounds(centre, size) };
         }
     }
 
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
     }
 
     public class Font : Object

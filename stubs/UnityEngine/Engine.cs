@@ -62,8 +62,6 @@ namespace UnityEngine
         internal int sceneIndex;
 
         public bool allowSceneActivation { get; set; } = true;
-
-        public bool isDone { get; internal set; }
     }
 
     /// <summary>
@@ -404,7 +402,6 @@ namespace UnityEngine
                 case WaitForSecondsRealtime _: return Time.realtimeValue >= c.resumeAt;
                 case WaitUntil until: return until.predicate();
                 case Coroutine other: return other.done;
-                case AsyncOperation operation: return operation.isDone;
                 default: return true;
             }
         }
@@ -604,10 +601,9 @@ namespace UnityEngine
 
             if (pendingLoad != null && pendingLoad.allowSceneActivation)
             {
-                AsyncOperation operation = pendingLoad;
+                int sceneIndex = pendingLoad.sceneIndex;
                 pendingLoad = null;
-                LoadScene(operation.sceneIndex);
-                operation.isDone = true;
+                LoadScene(sceneIndex);
             }
         }
     }

@@ -51,11 +51,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Clone(original);
@@ -99,10 +94,6 @@ namespace UnityEngine
         public int layer;
 
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -321,12 +312,6 @@ namespace UnityEngine
         {
             get { return localPositionValue; }
             set { localPositionValue = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return localRotationValue; }
-            set { localRotationValue = value; }
         }
 
         public Vector3 localScale

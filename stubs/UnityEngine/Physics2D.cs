@@ -20,7 +20,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -39,7 +38,7 @@ namespace UnityEngine
 
         internal Vector2 World(Vector2 local)
         {
-            return transform.TransformPoint(local + offset);
+            return transform.TransformPoint(local);
         }
     }
 
@@ -64,7 +63,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         internal override Vector2[] WorldPoints()
         {

@@ -89,7 +89,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -256,12 +255,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return ints.ContainsKey(key) || strings.ContainsKey(key);
-        }
-
-        public static void DeleteAll()
-        {
-            ints.Clear();
-            strings.Clear();
         }
 
         public static void Save()
