@@ -51,8 +51,8 @@ namespace Game.Tests
             Assert.True(MissionManager.Instance.IsThereClaimedMissions);
             Assert.Equal(2, MissionManager.Instance.CurrentMission.ID);
 
-            session.Run("touch 540 600", "move 790 350", "release", "wait 4");
-            session.Run("click Results Missions", "wait 2");
+            session.Crash();
+            session.Run("wait 2", "click Results Missions", "wait 2");
             Assert.Contains("text Mission Description: Break 3 barrels", session.Run("screen"));
             int anchors = session.Game.CurrentAmountOfCurrency;
             session.Run("click Claim");
@@ -138,7 +138,8 @@ namespace Game.Tests
             using Session session = new Session(prefs: () => PlayerPrefs.SetInt("GamesCountInAllTime", 4));
             session.Play();
             session.Steer(25.5f);
-            session.Run("touch 540 600", "move 790 350", "release", "wait 9");
+            session.Crash();
+            session.Run("wait 7");
             string prompt = session.Run("screen");
             Assert.Contains("text Rate Title: Do you like the game?", prompt);
             string graded = session.Run("click Star 5", "wait 0.5");

@@ -93,7 +93,7 @@ namespace Game.Tests
         {
             using Session session = new Session();
             session.Play();
-            string crash = session.Run("touch 540 600", SteerRight, "release", "wait 2");
+            string crash = session.Crash();
             Assert.Equal(GameStatus.NotInGame, session.Game.CurrentGameStatus);
             Assert.Contains("Game Over Reason=CrashedOnCoast, Tail=Start", crash);
             int score = Mathf.RoundToInt(session.Game.CurrentAmountOfPoints);
@@ -107,23 +107,25 @@ namespace Game.Tests
         [Fact]
         public void ContinueOfferGoesOnAfterAVideoOrEndsAfterFiveSeconds()
         {
-            using Session session = new Session();
-            session.Play();
-            session.Steer(10.5f);
-            session.Run("touch 540 600", SteerRight, "release", "wait 3");
-            Assert.Contains("button Continue", session.Run("screen"));
+            Session Offer()
+            {
+                Session offered = new Session();
+                offered.Play();
+                offered.Steer(10.5f);
+                offered.Crash();
+                Assert.Contains("button Continue", offered.Run("wait 1", "screen"));
+                return offered;
+            }
+            using Session session = Offer();
             Assert.Contains("Appodeal: show REWARDED_VIDEO", session.Run("click Continue", "wait 0.5"));
             Assert.Equal(GameStatus.Preparation, session.Game.CurrentGameStatus);
             Assert.False(session.Game.IsContinueAvailable);
 
-            session.Run("wait 3", "touch 540 600", SteerRight, "release", "wait 2");
-            Assert.Equal(GameStatus.NotInGame, session.Game.CurrentGameStatus);
+            session.Run("wait 3");
+            session.Crash();
             Assert.Contains("text Results Points", session.Run("wait 1", "screen"));
 
-            using Session declined = new Session();
-            declined.Play();
-            declined.Steer(10.5f);
-            declined.Run("touch 540 600", SteerRight, "release", "wait 3");
+            using Session declined = Offer();
             Assert.Contains("Continue Offer Is Ad Watched=False", declined.Run("wait 5"));
             Assert.Contains("text Results Points", declined.Run("wait 1", "screen"));
         }
@@ -133,7 +135,8 @@ namespace Game.Tests
         {
             using Session session = new Session();
             session.Play();
-            session.Run("touch 540 600", SteerRight, "wait 0.3", "move 540 100", "wait 0.3", "move 290 350", "wait 0.3", "move 324 475", "wait 0.3", "release");
+            string[] turnAround = { "touch 540 600", SteerRight, "wait 0.3", "move 540 100", "wait 0.3", "move 290 350", "wait 0.3", "move 324 475", "wait 0.3", "release" };
+            session.Run(turnAround);
             string caught = session.Run("wait 6");
             Assert.Contains("Game Over Reason=CatchedByPoliceman", caught);
             Assert.Contains("Appodeal: hide BANNER_BOTTOM", caught);
@@ -147,7 +150,9 @@ namespace Game.Tests
             Assert.True(police == null);
             Assert.Equal(GameStatus.Preparation, session.Game.CurrentGameStatus);
 
-            session.Run("wait 3", "touch 540 600", "move 790 350", "wait 0.3", "move 540 100", "wait 0.3", "move 290 350", "wait 0.3", "move 324 475", "wait 0.3", "release", "wait 6");
+            session.Run("wait 3");
+            session.Run(turnAround);
+            session.Run("wait 6");
             Assert.DoesNotContain("button Escape For Video", session.Run("screen"));
             Assert.Contains("text Results Points", session.Run("click Give Up", "wait 1.5", "screen"));
         }

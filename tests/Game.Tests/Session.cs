@@ -151,6 +151,14 @@ namespace Game.Tests
             Run("release");
         }
 
+        /// <summary>
+        /// Turns the wheel a quarter to the right and lets the boat run into the bank.
+        /// </summary>
+        public string Crash()
+        {
+            return Run("touch 540 600", "move 790 350", "release", "wait 2");
+        }
+
         public void Dispose()
         {
             Console.SetOut(console);
