@@ -287,9 +287,13 @@ namespace UnityEngine
                 ActivateTree(child.gameObject);
         }
 
-        private static void DeactivateTree(GameObject go)
+        /// <summary>
+        /// Runs OnDisable and stops the coroutines where the subtree was active; the root may
+        /// already be switched off.
+        /// </summary>
+        private static void DeactivateTree(GameObject go, bool root = false)
         {
-            if (!go.activeSelf) return;
+            if (!root && !go.activeSelf) return;
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
             {
                 Deactivate(mb);
@@ -306,12 +310,7 @@ namespace UnityEngine
             if (isActive)
                 ActivateTree(go);
             else
-            {
-                bool self = go.activeSelfValue;
-                go.activeSelfValue = true;
-                DeactivateTree(go);
-                go.activeSelfValue = self;
-            }
+                DeactivateTree(go, true);
         }
 
         internal static void EnabledChanged(Behaviour behaviour)
