@@ -531,9 +531,9 @@ namespace UnityEngine
 
         // Scenes
 
-        internal static AsyncOperation RequestLoad(int buildIndex, bool allowActivation)
+        internal static AsyncOperation RequestLoad(int buildIndex)
         {
-            pendingLoad = new AsyncOperation { sceneIndex = buildIndex, allowSceneActivation = allowActivation };
+            pendingLoad = new AsyncOperation { sceneIndex = buildIndex };
             return pendingLoad;
         }
 

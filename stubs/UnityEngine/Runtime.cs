@@ -509,12 +509,12 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex)
         {
-            Engine.RequestLoad(sceneBuildIndex, true);
+            Engine.RequestLoad(sceneBuildIndex);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
-            return Engine.RequestLoad(sceneBuildIndex, true);
+            return Engine.RequestLoad(sceneBuildIndex);
         }
     }
 }
