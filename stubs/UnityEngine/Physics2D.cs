@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): simple 2D physics. Bodies move only where the
 // scripts move them; each fixed step finds which colliders touch and sends the contact messages.
+// A dynamic body that runs into solid geometry without a body goes back to where it last stood
+// free of it; there is no other solver.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -15,6 +17,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType;
+
+        internal Vector3? freePosition;
     }
 
     public abstract class Collider2D : Behaviour
@@ -193,6 +197,7 @@ namespace UnityEngine
             List<Collider2D> colliders = Engine.ActiveColliders().ToList();
             HashSet<(Collider2D, Collider2D)> current = new HashSet<(Collider2D, Collider2D)>();
             List<(Collider2D, Collider2D)> ordered = new List<(Collider2D, Collider2D)>();
+            HashSet<Rigidbody2D> blocked = new HashSet<Rigidbody2D>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -203,7 +208,16 @@ namespace UnityEngine
                     if (!Touch(a, b)) continue;
                     current.Add((a, b));
                     ordered.Add((a, b));
+                    if (a.isTrigger || b.isTrigger) continue;
+                    if (bodyB == null && bodyA.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyA);
+                    if (bodyA == null && bodyB.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyB);
                 }
+            }
+            foreach (Rigidbody2D body in colliders.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct())
+            {
+                if (body.bodyType != RigidbodyType2D.Dynamic) continue;
+                if (!blocked.Contains(body)) body.freePosition = body.transform.position;
+                else if (body.freePosition.HasValue) body.transform.position = body.freePosition.Value;
             }
 
             foreach ((Collider2D a, Collider2D b) in ordered)

@@ -63,6 +63,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShieldedBoatIsHeldAtTheBankAndCrashesOnceTheShieldIsGone()
+        {
+            using Session session = new Session();
+            session.Play();
+            Transform boat = session.Game.CurrentPlayer.transform;
+            string hit = session.Run("key Alpha1", "wait 0.3", "touch 540 600", "move 790 350", "release", "wait 1.5");
+            Assert.Contains("Haptic: HeavyImpact", hit);
+            Vector3 held = boat.position;
+            session.Run("wait 0.3");
+            Assert.Equal(GameStatus.Game, session.Game.CurrentGameStatus);
+            Assert.True(Vector3.Distance(held, boat.position) < 0.1f);
+            Assert.Contains("Game Over Reason=CrashedOnCoast", session.Run("wait 1"));
+        }
+
+        [Fact]
         public void InterstitialShowsEveryThreeRunsOrNinetySecondsAndNotAfterAWatchedVideo()
         {
             using Session session = new Session();
