@@ -70,6 +70,10 @@ public class GuiMainController : MonoBehaviour
 
     void GoToPreviousScreen()
     {
+        if (currentScreen == guiContinueScreen)
+            guiContinueScreen.NoThanksButton();
+        else
+            OpenMainMenu();
     }
 
     /// <summary>
@@ -184,7 +188,7 @@ public class GuiMainController : MonoBehaviour
         // back to.
         if (Input.GetKeyUp(KeyCode.Escape) && currentScreen != previousScreen && currentScreen != guiGameScreen && currentScreen.IsAnimationOver)
         {
-            SwitchScreen(previousScreen);
+            GoToPreviousScreen();
         }
     }
 

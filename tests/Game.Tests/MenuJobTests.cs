@@ -170,6 +170,19 @@ namespace Game.Tests
             session.Run("key Escape", "wait 1");
             Assert.Contains("text Score", session.Run("screen"));
             Assert.Equal(GameStatus.Game, session.Game.CurrentGameStatus);
+
+            session.Steer(10.5f);
+            session.Crash();
+            string declined = session.Run("wait 1.5", "key Escape", "wait 1", "screen");
+            int score = Mathf.RoundToInt(session.Game.CurrentAmountOfPoints);
+            Assert.Contains("Continue Offer Is Ad Watched=False", declined);
+            Assert.Contains("text Results Points: " + score, declined);
+            Assert.Contains("text Best Points: Best: " + score, declined);
+            session.Run("key Escape", "wait 1");
+            Vector3 demo = session.Game.CurrentPlayer.transform.position;
+            Assert.Contains("button Play", session.Run("wait 1", "screen"));
+            Assert.Equal(GameStatus.Demo, session.Game.CurrentGameStatus);
+            Assert.NotEqual(demo, session.Game.CurrentPlayer.transform.position);
         }
 
         [Fact]
