@@ -22,7 +22,8 @@ namespace Host
         };
 
         /// <summary>
-        /// prefsPath: the preferences file, read now and written on Stop (none: kept in memory).
+        /// prefsPath: the preferences file, read now and written on Stop, with the game's data
+        /// folder beside it (none: kept in memory, and the data folder is a new empty one).
         /// beforeLoad runs once the engine is reset, before scene 0 loads.
         /// </summary>
         public static void Start(string prefsPath = null, Action beforeLoad = null)
@@ -35,6 +36,8 @@ namespace Host
                 EngineHost.UsePrefsFile(prefsPath);
                 EngineHost.SetPersistentDataPath(Path.GetDirectoryName(Path.GetFullPath(prefsPath)));
             }
+            else
+                EngineHost.SetPersistentDataPath(Directory.CreateTempSubdirectory().FullName);
             EngineHost.RegisterScene(0, LoadingScene.Build);
             EngineHost.RegisterScene(1, GameScene.Build);
             beforeLoad?.Invoke();

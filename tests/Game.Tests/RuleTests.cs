@@ -210,6 +210,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AVkSignInIsKeptBetweenStartsUntilLoggingOut()
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "prefs.json");
+            using (Session first = new Session(prefsPath: file))
+                first.Run("click Vk", "wait 3", "click Log In", "wait 1");
+            using (Session second = new Session(prefsPath: file))
+            {
+                string shown = second.Run("click Vk", "wait 3", "screen");
+                Assert.Contains("text User Name: Ivan Petrov", shown);
+                Assert.Contains("button Log Out", shown);
+                second.Run("click Log Out", "wait 1");
+            }
+            using Session third = new Session(prefsPath: file);
+            Assert.Contains("button Log In", third.Run("click Vk", "wait 3", "screen"));
+        }
+
+        [Fact]
         public void AGradeBelowFourClosesTheRatePromptWithoutTheStorePage()
         {
             using Session session = new Session();

@@ -1,6 +1,7 @@
 // Stand-in for the VK social-network plug-in (not its code). Sign-in is a plain stand-in: Login
-// signs in the account kept in account.json beside this plug-in. Calls are answered on the next
-// frame from that account and the request's parameters; groups joined stay joined for the run.
+// signs in the account kept in account.json beside this plug-in, and the signed-in id is kept in
+// the game's data folder until Logout. Calls are answered on the next frame from that account and
+// the request's parameters; groups joined stay joined for the run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +71,11 @@ namespace com.playGenesis.VkUnityPlugin
                     GameObject go = new GameObject("VkApi");
                     DontDestroyOnLoad(go);
                     instance = go.AddComponent<VkApi>();
+                    if (File.Exists(SessionFile))
+                    {
+                        instance.LoadAccount();
+                        CurrentToken = new VKToken { user_id = File.ReadAllText(SessionFile) };
+                    }
                 }
                 return instance;
             }
@@ -88,12 +94,26 @@ namespace com.playGenesis.VkUnityPlugin
             get { return Path.Combine(AppContext.BaseDirectory, "VkUnityPlugin"); }
         }
 
-        public void Login()
+        /// <summary>
+        /// Where the signed-in account's id is kept between starts.
+        /// </summary>
+        private static string SessionFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "vk_session.txt"); }
+        }
+
+        private void LoadAccount()
         {
             account = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Folder, "account.json")));
             groups.UnionWith(((List<object>)account["groups"]).Select(Convert.ToInt64));
+        }
+
+        public void Login()
+        {
+            LoadAccount();
             Dictionary<string, object> user = (Dictionary<string, object>)account["user"];
             CurrentToken = new VKToken { user_id = user["id"].ToString() };
+            File.WriteAllText(SessionFile, CurrentToken.user_id);
             Debug.Log("VK: logged in as " + CurrentToken.user_id);
             LoggedIn?.Invoke();
         }
@@ -101,6 +121,7 @@ namespace com.playGenesis.VkUnityPlugin
         public void Logout()
         {
             CurrentToken = null;
+            File.Delete(SessionFile);
             Debug.Log("VK: logged out");
             LoggedOut?.Invoke();
         }
