@@ -187,16 +187,20 @@ namespace Host
             return "at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")";
         }
 
-        private static bool InView(Component c)
+        private static bool InView(Vector3 world)
         {
-            if (!c.gameObject.activeInHierarchy) return false;
-            Vector3 p = Camera.main.WorldToScreenPoint(c.transform.position);
+            Vector3 p = Camera.main.WorldToScreenPoint(world);
             return p.x >= 0 && p.x <= 1080 && p.y >= 0 && p.y <= 1920;
         }
 
+        private static bool InView(Component c)
+        {
+            return c.gameObject.activeInHierarchy && InView(c.transform.position);
+        }
+
         /// <summary>
-        /// Texts and buttons a player sees, the world objects a player acts on with their screen
-        /// positions, then the game's status.
+        /// Texts and buttons a player sees, the world objects a player acts on and the river's
+        /// centre line (the tiles' police path) with their screen positions, then the game's status.
         /// </summary>
         private static void Screen()
         {
@@ -242,6 +246,8 @@ namespace Host
                 Console.Out.WriteLine("anchor " + At(anchor.transform.position));
             foreach (PoliceBoatController police in All<PoliceBoatController>().Where(InView))
                 Console.Out.WriteLine("police boat " + At(police.transform.position));
+            foreach (string point in All<Tail>().SelectMany(t => t.GetPoliceMovementPoints()).Where(InView).OrderBy(p => p.y).Select(At).Distinct())
+                Console.Out.WriteLine("river centre " + point);
             Console.Out.WriteLine("status " + game.CurrentGameStatus + ", score " + Mathf.RoundToInt(game.CurrentAmountOfPoints)
                 + ", best " + game.BestAmountOfPoints + ", anchors " + game.CurrentAmountOfCurrency);
         }

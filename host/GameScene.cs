@@ -241,7 +241,8 @@ namespace Host
                 main.enabled = false;
                 police.Set("rightAndMainMovement", main);
                 barrels = new[] { -6f, -2f, 2f, 6f }.Select((y, i) => new Vector2(CentreX(line, y) + (i % 2 == 0 ? -1.6f : 1.6f), y)).ToArray();
-                bonuses = new[] { -8f, -4f, 0f, 4f, 8f }.Select(y => new Vector2(CentreX(line, y), y)).ToArray();
+                // The start tile's stretch below 2 is covered in the countdown, when pick-ups don't count.
+                bonuses = new[] { -8f, -4f, 0f, 4f, 8f }.Where(y => name != "Start" || y > 2).Select(y => new Vector2(CentreX(line, y), y)).ToArray();
             }
 
             Points<EnvironmentPoints, EnvironmentPoint>("Environment", root.transform, EnvironmentPositions(line));

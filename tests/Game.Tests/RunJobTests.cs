@@ -47,6 +47,9 @@ namespace Game.Tests
             session.Run("wait 3.2");
             Assert.Equal(GameStatus.Game, session.Game.CurrentGameStatus);
             Tail first = Session.FindAll<Tail>().First(t => t.name.StartsWith("Start"));
+            float boat = session.Game.CurrentPlayer.transform.position.y;
+            Assert.All(first.GetComponentsInChildren<AnchorPoint>().Concat<Component>(first.GetComponentsInChildren<ShieldPoint>()),
+                point => Assert.True(point.transform.position.y > boat + 1));
             session.Steer(12);
             Assert.InRange(session.Game.CurrentAmountOfPoints, 119, 123);
             Assert.Contains("text Score: " + Mathf.RoundToInt(session.Game.CurrentAmountOfPoints), session.Run("screen"));

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -129,26 +130,34 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Steers with the wheel toward the river ahead (the police path of the tiles) for up to
-        /// that many seconds of the run, and lets go.
+        /// Steers as a typed player would, only by what screen prints: the wheel turned in steps of
+        /// at most 45 degrees toward the river centre ahead of the boat, for up to that many
+        /// seconds of the run, then let go.
         /// </summary>
         public void Steer(float seconds)
         {
-            Transform ship = Game.CurrentPlayer.GetComponentInChildren<PlayerCollider>().transform;
             double finger = 90;
             Run("touch 540 600");
             for (float end = Time.time + seconds; Time.time < end && Game.CurrentGameStatus == GameStatus.Game;)
             {
-                Vector3 boat = Game.CurrentPlayer.transform.position;
-                Vector3 ahead = FindAll<Tail>().SelectMany(t => t.GetPoliceMovementPoints())
-                    .Where(p => p.y > boat.y + 2.5f).OrderBy(p => p.y).First();
-                double wanted = Math.Atan2(boat.x - ahead.x, ahead.y - boat.y) * 180 / Math.PI;
-                double error = ((wanted - ship.eulerAngles.z) % 360 + 540) % 360 - 180;
-                finger += Math.Clamp(error / 0.6, -60, 60);
+                string shown = Run("screen");
+                int[] boat = Numbers(Regex.Match(shown, @"boat at \((-?\d+), (-?\d+)\) heading (\d+)"));
+                int[] ahead = Regex.Matches(shown, @"river centre at \((-?\d+), (-?\d+)\)").Select(Numbers).FirstOrDefault(p => p[1] > boat[1] + 250);
+                if (ahead != null)
+                {
+                    double wanted = Math.Atan2(boat[0] - ahead[0], ahead[1] - boat[1]) * 180 / Math.PI;
+                    double error = ((wanted - boat[2]) % 360 + 540) % 360 - 180;
+                    finger += Math.Clamp(error / 0.6, -45, 45);
+                }
                 double radians = finger * Math.PI / 180;
-                Run(FormattableString.Invariant($"move {540 + 250 * Math.Cos(radians):F0} {350 + 250 * Math.Sin(radians):F0}"), "wait 0.1");
+                Run(FormattableString.Invariant($"move {540 + 250 * Math.Cos(radians):F0} {350 + 250 * Math.Sin(radians):F0}"), "wait 0.05");
             }
             Run("release");
+        }
+
+        private static int[] Numbers(Match match)
+        {
+            return match.Groups.Cast<Group>().Skip(1).Select(g => int.Parse(g.Value)).ToArray();
         }
 
         /// <summary>
