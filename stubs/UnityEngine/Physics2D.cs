@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): simple 2D physics. Bodies move only where the
 // scripts move them; each fixed step finds which colliders touch and sends the contact messages.
-// A dynamic body that runs into solid geometry without a body goes back to where it last stood
-// free of it; there is no other solver.
+// A dynamic body that runs into a solid edge without a body (the level's walls) goes back to where
+// it last stood free of one; there is no other solver.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -209,8 +209,8 @@ namespace UnityEngine
                     current.Add((a, b));
                     ordered.Add((a, b));
                     if (a.isTrigger || b.isTrigger) continue;
-                    if (bodyB == null && bodyA.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyA);
-                    if (bodyA == null && bodyB.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyB);
+                    if (bodyB == null && b is EdgeCollider2D && bodyA.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyA);
+                    if (bodyA == null && a is EdgeCollider2D && bodyB.bodyType == RigidbodyType2D.Dynamic) blocked.Add(bodyB);
                 }
             }
             foreach (Rigidbody2D body in colliders.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct())
