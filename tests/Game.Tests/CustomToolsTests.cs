@@ -53,6 +53,14 @@ namespace Game.Tests
             Assert.False(new string[0].Contains("a"));
             ArrayExtensions.Clear(ref words);
             Assert.Empty(words);
+
+            string[] gaps = { null, "b", null };
+            Assert.True(gaps.Contains("b"));
+            Assert.Equal("b", gaps.Next(null));
+            Assert.True(ArrayExtensions.Remove(ref gaps, "b"));
+            Assert.False(ArrayExtensions.Remove(ref gaps, "c"));
+            Assert.Equal(new string[] { null, null }, gaps);
+            Assert.Empty(new int[0].Slice());
         }
 
         [Fact]
@@ -84,7 +92,11 @@ namespace Game.Tests
             Assert.True(reader.ReadRow(row));
             Assert.Equal(new[] { "id", "say \"hi\", friend", "plain" }, row);
             Assert.True(reader.ReadRow(row));
-            Assert.Equal(new[] { "trailing" }, row);
+            Assert.Equal(new[] { "trailing", "" }, row);
+            Assert.True(reader.ReadRow(row));
+            Assert.Equal(new[] { "" }, row);
+            Assert.True(reader.ReadRow(row));
+            Assert.Equal(new[] { "after blank" }, row);
             Assert.False(reader.ReadRow(row));
         }
 

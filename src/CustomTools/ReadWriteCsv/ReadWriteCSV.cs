@@ -123,23 +123,22 @@ namespace CustomTools.ReadWriteCsv {
         /// <param name="row">The reference parameter will take on the value of the bytes read, otherwise, an empty CsvRow</param>
         /// <returns>True if the end of the stream has not been reached, otherwise False</returns>
         public bool ReadRow(CsvRow row) {
-            // ReadLine gives null at end of stream. An empty line also returns false, so a blank
-            // line stops reading just as the end of the file does.
+            // ReadLine gives null at end of stream. An empty line reads as one empty field.
             row.LineText = ReadLine();
-            if (String.IsNullOrEmpty(row.LineText))
+            if (row.LineText == null)
                 return false;
 
             // rows is the index of the next field to store.
             int pos = 0;
             int rows = 0;
 
-            // A trailing comma adds no empty last field, because the loop stops once pos reaches
-            // the end. Example: "a," reads as one field.
-            while (pos < row.LineText.Length) {
+            // A trailing comma leaves pos at the end, so one empty last field is read. Example: "a,"
+            // reads as "a" and "".
+            while (pos <= row.LineText.Length) {
                 string value = string.Empty;
 
                 // Special handling for quoted field
-                if (row.LineText[pos].Equals('"')) {
+                if (pos < row.LineText.Length && row.LineText[pos].Equals('"')) {
                     // Skip initial quote
                     pos++;
 
@@ -192,9 +191,8 @@ namespace CustomTools.ReadWriteCsv {
                     pos++;
                 }
 
-                // Step past the comma so the next field starts after it.
-                if (pos < row.LineText.Length)
-                    pos++;
+                // Step past the comma so the next field starts after it; past the end, the loop stops.
+                pos++;
             }
 
             // Delete any unused items

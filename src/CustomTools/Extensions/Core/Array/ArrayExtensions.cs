@@ -138,8 +138,9 @@ namespace CustomTools.Extensions.Core.Array
 
             for (int i = 0; i < a.Length; i++)
             {
-                // Only the first element equal to b is removed.
-                if (a[i].Equals(b))
+                // Only the first element equal to b is removed; a null slot is compared without
+                // calling Equals on it.
+                if (Equals(a[i], b))
                 {
                     RemoveAt<T>(ref a, i);
                     return true;
@@ -337,7 +338,9 @@ namespace CustomTools.Extensions.Core.Array
         {
             if (a.IsNull()) throw new NullReferenceException();
 
-            // Because fromIndex must be below a.Length, an empty array always throws here.
+            // Slice(fromIndex, count) needs fromIndex below a.Length, so an empty array gives its
+            // empty remainder here.
+            if (a.Length == 0 && fromIndex == 0) return new T[0];
             return a.Slice(fromIndex, a.Length);
         }
 
@@ -403,7 +406,7 @@ namespace CustomTools.Extensions.Core.Array
             if (a.IsNullOrEmpty()) return false;
 
             foreach (T i in a)
-                if (i.Equals(o)) return true;
+                if (Equals(i, o)) return true;
             
             return false;
         }
@@ -479,7 +482,7 @@ namespace CustomTools.Extensions.Core.Array
 
             // The loop stops before the last element, so a match on the last element returns null.
             for (int i = 0; i < a.Length - 1; i++)
-                if (a[i].Equals(o)) return a[i + 1];
+                if (Equals(a[i], o)) return a[i + 1];
             
             return null;
         }
@@ -492,7 +495,7 @@ namespace CustomTools.Extensions.Core.Array
             if (a.IsNullOrEmpty()) return null;
 
             for (int i = 0; i < a.Length; i++)
-                if (a[i].Equals(o)) return a[(i + 1) % a.Length];
+                if (Equals(a[i], o)) return a[(i + 1) % a.Length];
 
             return null;
         }
@@ -506,7 +509,7 @@ namespace CustomTools.Extensions.Core.Array
 
             // Starts at 1, so a match on the first element returns null.
             for (int i = 1; i < a.Length; i++)
-                if (a[i].Equals(o)) return a[i - 1];
+                if (Equals(a[i], o)) return a[i - 1];
 
             return null;
         }
@@ -519,7 +522,7 @@ namespace CustomTools.Extensions.Core.Array
             if (a.IsNullOrEmpty()) return null;
 
             for (int i = 0; i < a.Length; i++)
-                if (a[i].Equals(o)) return a[(i - 1 + a.Length) % a.Length];
+                if (Equals(a[i], o)) return a[(i - 1 + a.Length) % a.Length];
 
             return null;
         }

@@ -10,9 +10,8 @@ namespace CustomTools.Extensions.Core.Component
         public static T GetOrAddComponent<T>(this UnityEngine.Component c) where T : UnityEngine.Component
         {
             T component = c.GetComponent<T>();
-            // ReferenceEquals detects only a true null reference, bypassing Unity's overloaded
-            // equality for components.
-            if (ReferenceEquals(component, null))
+            // The engine's equality also treats a missing or destroyed component as null.
+            if (component == null)
                 component = c.gameObject.AddComponent<T>();
 
             return component;

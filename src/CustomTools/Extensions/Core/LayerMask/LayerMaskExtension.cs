@@ -14,8 +14,8 @@ namespace CustomTools.Extensions.Core.LayerMask
 		public static bool Contains(this UnityEngine.LayerMask mask, int layer)
 		{
 			// Layers run 0 to 31; the shift turns the index into the one bit the mask keeps for
-			// that layer.
-			return ((1 << layer) & mask.value) != 0;
+			// that layer. An unknown layer name gives -1, which no mask contains.
+			return layer >= 0 && ((1 << layer) & mask.value) != 0;
 		}
 		
 		/// <summary>
