@@ -36,10 +36,11 @@ public class AdManager : MonoBehaviour, IBannerAdListener, IRewardedVideoAdListe
     private int sessionsAmountWithoutAds;
 
     /// <summary>
-    /// Persists permanently and does not hide a banner that is already showing.
+    /// Persists permanently and stops and hides a banner that is already showing.
     /// </summary>
     public void TurnOffAds()
     {
+        PauseBanner();
         PlayerPrefs.SetString(PlayerAdsOffKey, "off");
     }
 
@@ -72,11 +73,14 @@ public class AdManager : MonoBehaviour, IBannerAdListener, IRewardedVideoAdListe
     }
 
     /// <summary>
-    /// Does not check IsAdsTurnedOff, unlike PauseBanner and OnGameSceneLoaded.
+    /// Like PauseBanner and OnGameSceneLoaded, does nothing while ads are turned off.
     /// </summary>
     public void ContinueBanner()
     {
-        StartCoroutine(ShowingBannerCoroutine());
+        if (!IsAdsTurnedOff)
+        {
+            StartCoroutine(ShowingBannerCoroutine());
+        }
     }
 
     // Use this for initialization
@@ -97,9 +101,11 @@ public class AdManager : MonoBehaviour, IBannerAdListener, IRewardedVideoAdListe
 
     private void OnGameSceneLoaded(Scene sceneLoaded, LoadSceneMode arg1)
     {
-        // The banner starts only when the scene with build index 1 loads.
+        // The banner starts only when the scene with build index 1 loads, in place of a loop
+        // still running from an earlier load.
         if (sceneLoaded.buildIndex == 1 && !IsAdsTurnedOff)
         {
+            StopAllCoroutines();
             StartCoroutine(ShowingBannerCoroutine());
         }
     }

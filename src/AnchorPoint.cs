@@ -7,8 +7,7 @@ public class AnchorPoint : MonoBehaviour
     private const float radius = 0.5f;
 
     /// <summary>
-    /// Editor-only circle of radius 0.5. The loop passes degrees to functions taking radians, so
-    /// segments jump around the circle.
+    /// Editor-only circle of radius 0.5, one segment a degree.
     /// </summary>
     private void OnDrawGizmos()
     {
@@ -19,8 +18,8 @@ public class AnchorPoint : MonoBehaviour
         //DrawTail
         for (var i = 0; i < 360; i++)
         {
-            var x = radius * Mathf.Cos(i);
-            var y = radius * Mathf.Sin(i);
+            var x = radius * Mathf.Cos(i * Mathf.Deg2Rad);
+            var y = radius * Mathf.Sin(i * Mathf.Deg2Rad);
 
             Vector3 newPos = transform.position + new Vector3(x, y, 0);
 

@@ -86,10 +86,10 @@ public class BarrelController : TrailDependencyObject
                     ? rotationOffsetSpeed * Time.deltaTime
                     : -rotationOffsetSpeed * Time.deltaTime);
 
-            // eulerAngles.z is 0..360, so a small negative tilt reads as near 360 and flips
-            // direction at once.
-            if (Mathf.Abs(transform
-                .eulerAngles.z) >= maxRotationOffset)
+            // eulerAngles.z is 0..360, so it is read as a signed tilt: a small negative tilt is
+            // near 0, not near 360.
+            if (Mathf.Abs(Mathf.DeltaAngle(0, transform
+                .eulerAngles.z)) >= maxRotationOffset)
             {
                 isRotatingRight = !isRotatingRight;
             }

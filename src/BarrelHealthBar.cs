@@ -75,9 +75,8 @@ public class BarrelHealthBar : MonoBehaviour
             scale.x = currentBarScale;
             hpBar.transform.localScale = scale;
 
-            // Colour is chosen from the scaled width, so it matches the ratio only when
-            // startBarScale is 1.
-            var colour = GetTargetColour(currentBarScale);
+            // Colour is chosen from the width as a share of the full width, like the ratio.
+            var colour = GetTargetColour(currentBarScale / startBarScale);
             colour.a = hpBar.color.a;
             hpBar.color = colour;
         }

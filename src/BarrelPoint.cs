@@ -7,8 +7,7 @@ public class BarrelPoint : MonoBehaviour
     private const float radius = 0.75f;
 
     /// <summary>
-    /// Editor-only circle of radius 0.75. The loop uses degrees as radians, so segments are
-    /// scattered.
+    /// Editor-only circle of radius 0.75, one segment a degree.
     /// </summary>
     private void OnDrawGizmos()
     {
@@ -19,8 +18,8 @@ public class BarrelPoint : MonoBehaviour
         //DrawTail
         for (var i = 0; i < 360; i++)
         {
-            var x = radius * Mathf.Cos(i);
-            var y = radius * Mathf.Sin(i);
+            var x = radius * Mathf.Cos(i * Mathf.Deg2Rad);
+            var y = radius * Mathf.Sin(i * Mathf.Deg2Rad);
 
             Vector3 newPos = transform.position + new Vector3(x, y, 0);
 

@@ -14,8 +14,8 @@ public class EnvironmentPoint : MonoBehaviour
         Vector3 prevPoint = Vector3.zero;
         for (int i = 0; i < 360; i++)
         {
-            float xxx = radius * Mathf.Cos(i);
-            float yyy = radius * Mathf.Sin(i);
+            float xxx = radius * Mathf.Cos(i * Mathf.Deg2Rad);
+            float yyy = radius * Mathf.Sin(i * Mathf.Deg2Rad);
             Vector3 point = transform.position + new Vector3(xxx, yyy);
 
             if (prevPoint != Vector3.zero)

@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        // Static event subscription that is never removed, so it outlives this instance.
+        // Static event subscription, removed in OnDestroy.
         GuiPoliceDialog.OnClose += DestroyPoliceBoat;
         CurrentGameStatus = GameStatus.None;
     }
@@ -109,6 +109,13 @@ public class GameController : MonoBehaviour
     private void Start()
     {
         adManager = AdManager.Instance;
+    }
+
+    private void OnDestroy()
+    {
+        GuiPoliceDialog.OnClose -= DestroyPoliceBoat;
+        BarrelController.OnReturnToPool -= DestroyHand;
+        BarrelController.OnKilled -= DestroyHand;
     }
 
     public void StartNewGame()
@@ -426,25 +433,25 @@ public class GameController : MonoBehaviour
         }
 
 
-        // Random.Range with ints excludes the max, giving 0 to 100. First() throws if no
-        // ShieldSetting matches the difficulty.
-        int chanceForSpawnShield = Random.Range(0, 101);
+        // Random.Range with ints excludes the max, giving 0 to 99, so a chance of 100 always
+        // passes. First() throws if no ShieldSetting matches the difficulty.
+        int chanceForSpawnShield = Random.Range(0, 100);
         if (chanceForSpawnShield < shieldsDifficulty.First(sd => sd.TrailDifficulty == nextPrefab.Difficulty).Chance)
         {
             nextPrefab.SpawnShieldSomeWhere();
         }
 
         int amountOfAnchors = 0;
-        var chanceForSpawnAnchors = Random.Range(0, 101);
+        var chanceForSpawnAnchors = Random.Range(0, 100);
         // Chained rolls: a second anchor needs the first to pass, a third the second, so at most
         // three.
         if (chanceForSpawnAnchors < anchorSetting.OneAnchorChange)
         {
             amountOfAnchors++;
-            if (Random.Range(0, 101) < anchorSetting.TwoAnchorsChange)
+            if (Random.Range(0, 100) < anchorSetting.TwoAnchorsChange)
             {
                 amountOfAnchors++;
-                if (Random.Range(0, 101) < anchorSetting.ThreeAnchorsChange)
+                if (Random.Range(0, 100) < anchorSetting.ThreeAnchorsChange)
                 {
                     amountOfAnchors++;
                 }

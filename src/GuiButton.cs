@@ -26,6 +26,11 @@ public class GuiButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
         ButtonsManager.OnCanClick += ClickUpdate;
     }
 
+    protected virtual void OnDestroy()
+    {
+        ButtonsManager.OnCanClick -= ClickUpdate;
+    }
+
     public void PlaySound()
     {
         SoundController.Instance.PlayAdditionalSound(AdditionalSoundEnum.ButtonClick);
@@ -44,6 +49,7 @@ public class GuiButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
             return;
         }
         
+        StopAllCoroutines();
         StartCoroutine(AnimagteButton(true));
         // Recorded before ButtonDown so ClickUpdate leaves this button interactable while the
         // others are toggled.
@@ -53,6 +59,7 @@ public class GuiButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        StopAllCoroutines();
         StartCoroutine(AnimagteButton(false));
         ButtonsManager.Instance.ButtonUp();
     }

@@ -33,7 +33,8 @@ public class GuiCurrencyShower : GuiBase
 
     private void OnApplicationFocus(bool hasFocus)
     {
-        if (hasFocus)
+        // Like OnEnable, skipped until Start has assigned the controller.
+        if (hasFocus && gameController != null)
         {
             OnCurrencyUpdated(gameController.CurrentAmountOfCurrency);
         }

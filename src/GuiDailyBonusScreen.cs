@@ -194,6 +194,7 @@ public class GuiDailyBonusScreen : GuiPopup
         UpdateDayNumber();
         destinationPos = new Vector3(-itemSizeX * CurrentPageNumber - 1f, container.localPosition.y);
         isSwiping = true;
+        scroll.enabled = false;
     }
 
     private void UpdateSwipeContent(SwipeDirection dir)

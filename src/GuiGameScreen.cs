@@ -38,6 +38,12 @@ public class GuiGameScreen : GuiBase
         GameController.Instance.GameEnd.AddListener(StopAll);
     }
 
+    private void OnDestroy()
+    {
+        GameController.OnPoliceDialog -= ShowPoliceDialog;
+        PlayerController.OnGetAnchorPos -= SpawnAnchor;
+    }
+
     /// <summary>
     /// Runs on game end so no anchor keeps flying into the next session and the balance starts
     /// hidden again.

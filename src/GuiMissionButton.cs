@@ -13,6 +13,12 @@ public class GuiMissionButton : GuiButton
         MissionManager.OnMissionChanged += UpdateMission;
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        MissionManager.OnMissionChanged -= UpdateMission;
+    }
+
     void Start()
     {
         UpdateMission();

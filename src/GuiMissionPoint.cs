@@ -37,6 +37,8 @@ public class GuiMissionPoint : MonoBehaviour
             // active in the hierarchy.
             if (gameObject.activeSelf && gameObject.activeInHierarchy)
             {
+                // Replaces a pulse already running, so repeated calls keep one.
+                StopAllCoroutines();
                 StartCoroutine(Animate());
             }
         }

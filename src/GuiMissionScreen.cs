@@ -76,7 +76,7 @@ public class GuiMissionScreen : GuiBase {
             if (indexOfCurrentMission < 0)
             {
                 // The first claimable or current mission picks the scroll target.
-                if (missionItems[i].CurrentMission.IsDone && !missionItems[i].CurrentMission.IsClaimed || MissionManager.Instance.CurrentMission.Equals(missionItems[i].CurrentMission))
+                if (missionItems[i].CurrentMission.IsDone && !missionItems[i].CurrentMission.IsClaimed || MissionManager.Instance.CurrentMission == missionItems[i].CurrentMission)
                 {
                     indexOfCurrentMission = i;
                 }
@@ -84,7 +84,7 @@ public class GuiMissionScreen : GuiBase {
             missionItems[i].Init(missions[i]);
         }
         // Scrolls so the chosen row is at the top, assuming 140 units per row; for example index 3
-        // gives 420. With none found it is -140.
-        missionItemParent.anchoredPosition = new Vector2(0, indexOfCurrentMission * 140);
+        // gives 420. With none found the list stays at its top.
+        missionItemParent.anchoredPosition = new Vector2(0, Mathf.Max(0, indexOfCurrentMission) * 140);
     }
 }

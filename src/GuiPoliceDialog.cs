@@ -20,9 +20,14 @@ public class GuiPoliceDialog : GuiPopup
     [SerializeField]
     private string[] dialogs = new string[0];
 
+    private GuiMainController guiMainController;
+
     private void Awake()
     {
         loseButton.onClick.AddListener(Loose);
+        // Looked up while active: the video may end after the dialog has hidden itself, and an
+        // inactive object's parent lookup finds nothing.
+        guiMainController = GetComponentInParent<GuiMainController>();
     }
 
     public override void SetActive(bool status, float delay = 0)
@@ -73,7 +78,7 @@ public class GuiPoliceDialog : GuiPopup
     {
         if (status)
         {
-            GetComponentInParent<GuiMainController>().ContinueGame();
+            guiMainController.ContinueGame();
         }
         else
         {

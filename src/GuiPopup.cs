@@ -46,7 +46,7 @@ public class GuiPopup : GuiBase
             while (timer < fadeDuration)
             {
                 yield return null;
-                timer += Time.deltaTime;
+                timer += Time.unscaledDeltaTime;
                 timer = Mathf.Clamp(timer, 0, fadeDuration);
                 background.alpha = 1 - (timer / fadeDuration);
             }

@@ -38,7 +38,7 @@ public class GuiScaleAnimation : MonoBehaviour
         {
             SetUpScale(isRevealing ? timer / animationTime : 1f - timer / animationTime);
             yield return null;
-            timer += Time.deltaTime;
+            timer += Time.unscaledDeltaTime;
         }
 
         // Force the exact end value, since the loop exits with timer just below animationTime.

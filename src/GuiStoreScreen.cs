@@ -48,6 +48,11 @@ public class GuiStoreScreen : GuiBase
         closeButton.onClick.AddListener(CloseButton_OnClick);
     }
 
+    private void OnDestroy()
+    {
+        GuiBoat.OnBoatClick -= ChoosedBoat;
+    }
+
     private void CloseButton_OnClick()
     {
         if (IsAnimationOver)
@@ -182,7 +187,7 @@ public class GuiStoreScreen : GuiBase
                 // values since positions are negative.
                 if ((Mathf.Abs(horizontalLayoutGroup.anchoredPosition.x) > Mathf.Abs(dest.x) &&
                     Mathf.Abs(horizontalLayoutGroup.anchoredPosition.x) - Mathf.Abs(dest.x) < 1) ||
-                    (Mathf.Abs(horizontalLayoutGroup.anchoredPosition.x) < Mathf.Abs(dest.x) &&
+                    (Mathf.Abs(horizontalLayoutGroup.anchoredPosition.x) <= Mathf.Abs(dest.x) &&
                     Mathf.Abs(dest.x) - Mathf.Abs(horizontalLayoutGroup.anchoredPosition.x) < 1))
                 {
                     horizontalLayoutGroup.anchoredPosition = dest;

@@ -25,6 +25,12 @@ public class GuiVk : MonoBehaviour {
 		vkManager.UserFriendsListUpdated.AddListener(OnUserFriendListUpdated);
 	}
 
+	private void OnDestroy() {
+		vkManager.UserInfoUpdated.RemoveListener(OnUserInfoUpdated);
+		vkManager.UserPhotoUpdated.RemoveListener(OnUserPhotoUpdated);
+		vkManager.UserFriendsListUpdated.RemoveListener(OnUserFriendListUpdated);
+	}
+
 	private void Update() {
 		// Refreshed every frame because login state raises no event here.
 		logInOurButton.text = vkManager.IsLoggedIn() ? "Выйти" : "Войти";

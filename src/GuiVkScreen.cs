@@ -48,6 +48,13 @@ public class GuiVkScreen : GuiBase
         vkManager.UserFriendsListUpdated.AddListener(OnUserFriendListUpdated);
     }
 
+    private void OnDestroy()
+    {
+        vkManager.UserInfoUpdated.RemoveListener(OnUserInfoUpdated);
+        vkManager.UserPhotoUpdated.RemoveListener(OnUserPhotoUpdated);
+        vkManager.UserFriendsListUpdated.RemoveListener(OnUserFriendListUpdated);
+    }
+
     private void CloseButton_OnClick()
     {
         if (IsAnimationOver)

@@ -9,7 +9,7 @@ public class LocalizationFontController : MonoBehaviour {
     private void Awake() {
         if(Instance == null)
             Instance = this;
-        else if(Instance == this)
+        else if(Instance != this)
             Destroy(gameObject);
 
         // Kept across scene loads.

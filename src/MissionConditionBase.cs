@@ -88,6 +88,23 @@ public class MissionConditionBase : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Removes the handler that Init subscribed, whichever statistic it listens to.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+        StatisticManager.OnPointsUpdate -= CheckoutMission;
+        StatisticManager.OnDestroyedAnyObstaclesInRow -= CheckoutMission;
+        StatisticManager.OnDestroyedAnyObstacles -= CheckoutMission;
+        StatisticManager.OnGetShields -= CheckoutMission;
+        StatisticManager.OnGetAnchors -= CheckoutMission;
+        StatisticManager.OnGetShieldUsingShield -= CheckoutMission;
+        StatisticManager.OnDestroyedLightObstacles -= CheckoutMission;
+        StatisticManager.OnDestroyedMediumObstacles -= CheckoutMission;
+        StatisticManager.OnDestroyedHardObstacles -= CheckoutMission;
+        StatisticManager.OnDestroyBarrelWithShield -= CheckoutMission;
+    }
+
     protected virtual void Done()
     {
         OnMissionDone.SafeInvoke(this);

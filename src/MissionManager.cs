@@ -74,6 +74,12 @@ public class MissionManager : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        MissionConditionBase.OnMissionDone -= MissionDone;
+        MissionConditionBase.OnMissionClaimed -= MissionClaimed;
+    }
+
 
     private void MissionDone(MissionConditionBase mission)
     {

@@ -41,14 +41,18 @@ public class PlayerShield : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeated calls with the current state do nothing; a drop already fading is not restarted.
+    /// Repeated calls with the current state do nothing; a drop already fading is not restarted,
+    /// but a new shield cancels it.
     /// </summary>
     public void SetShieldStatus(bool status)
     {
-        if (IsCoveredByShield != status)
+        if (IsCoveredByShield != status || status && isShieldSubsides)
         {
             if (status)
             {
+                StopAllCoroutines();
+                isShieldSubsides = false;
+                shieldRedOutlineAnimation.gameObject.SetActive(false);
                 StartCoroutine(ScaleAnimation(true));
                 IsCoveredByShield = true;
             }

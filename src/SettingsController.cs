@@ -32,7 +32,8 @@ public class SettingsController
 
     private void OnDestroy()
     {
-        // Static events are cleared so stale listeners do not outlive the scene.
+        // Not a component, so the engine never calls this; each listener removes itself in its
+        // own OnDestroy instead.
         OnSoundChanged = null;
         OnVibroChanged = null;
     }

@@ -8,12 +8,11 @@ public class ShieldPoint : MonoBehaviour
     {
         Gizmos.color = Color.white;
         Vector3 oldPoint = Vector3.zero;
-        // The loop feeds whole numbers as radians, so the segments wrap the circle many times
-        // rather than stepping one degree.
+        // One segment a degree, turned into radians for Cos and Sin.
         for (int i = 0; i < 360; i++)
         {
-            float x = radius * Mathf.Cos(i);
-            float y = radius * Mathf.Sin(i);
+            float x = radius * Mathf.Cos(i * Mathf.Deg2Rad);
+            float y = radius * Mathf.Sin(i * Mathf.Deg2Rad);
             Vector3 newPoint = transform.position + new Vector3(x, y, 0);
 
             // The zero check skips the first segment from the origin.

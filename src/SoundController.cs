@@ -34,15 +34,27 @@ public class SoundController : MonoBehaviour
         SettingsController.OnSoundChanged += SoundTurn;
     }
 
+    private void OnDestroy()
+    {
+        SettingsController.OnSoundChanged -= SoundTurn;
+        GuiPoliceDialog.OnClose -= StopPoliceSound;
+    }
+
     /// <summary>
-    /// Stops any ducking in progress and restores full volume.
+    /// Stops any ducking in progress and restores full volume. Turning sound off also stops the
+    /// siren, which PlayPoliceSound starts again once sound is on.
     /// </summary>
     private void SoundTurn(bool turn)
     {
         audioSourceSecond.volume = turn ? 1 : 0;
-        audioSourceMain.volume = turn ? 1 : 0;
+        audioSourceMain.volume = turn ? maxMainVolume : 0;
         audioSourceThird.volume = turn ? 1 : 0;
         StopAllCoroutines();
+
+        if (!turn)
+        {
+            StopPoliceSound();
+        }
 
         if (!audioSourceMain.isPlaying)
         {
@@ -184,7 +196,8 @@ public class SoundController : MonoBehaviour
 
     IEnumerator MuffleMainSoundCoroutine(float duration, float percentage)
     {
-        if (!SettingsController.TurnSound)
+        // While the siren plays, its own ducking keeps the music volume.
+        if (!SettingsController.TurnSound || audioAudioSourcePolice.isPlaying)
         {
             yield break;
         }

@@ -21,8 +21,14 @@ public class SpendTimeInGameMissionCondition : MissionConditionBase
         base.Init();
         // conditionCount is in hours; e.g. 2 gives 7200 seconds.
         secondsCondition = conditionCount * 3600;
-        // Subscribes without ever unsubscribing, so calling Init twice counts each second twice.
+        // Unsubscribes only in OnDestroy, so calling Init twice counts each second twice.
         StatisticManager.OnSecondTick += ChekoutTimeMission;
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        StatisticManager.OnSecondTick -= ChekoutTimeMission;
     }
 
     private void ChekoutTimeMission()

@@ -51,6 +51,20 @@ public class StatisticManager : MonoBehaviour
         GameController.OnPointsUpdate += UpdatePoints;
     }
 
+    private void OnDestroy()
+    {
+        BarrelController.OnSpawn -= AddBarrel;
+        BarrelController.OnKilled -= UpdateDestroyedBarrels;
+        BarrelController.OnReturnToPool -= RemoveBarrel;
+
+        PlayerController.OnGetShield -= UpdateShields;
+        PlayerController.OnGetAnchor -= UpdateAnchors;
+        PlayerController.OnGetShieldUsingShield -= UpdateShieldUsingShield;
+        PlayerController.OnDestroyBarrelUsingShield -= UpdateDestroyedObstaclesWithShield;
+
+        GameController.OnPointsUpdate -= UpdatePoints;
+    }
+
     /// <summary>
     /// Clears per-run barrel tracking; lifetime counters are reset separately by ResetStatictic.
     /// </summary>

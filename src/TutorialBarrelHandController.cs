@@ -42,6 +42,8 @@ public class TutorialBarrelHandController : MonoBehaviour
 
     public void Show(Vector3 pos)
     {
+        // A fade still running from Hide would hide the hand again.
+        StopAllCoroutines();
         Color color = hand.color;
         color.a = 1f;
         hand.color = color;

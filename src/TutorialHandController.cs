@@ -119,6 +119,8 @@ public class TutorialHandController : MonoBehaviour
     {
         if (movementType == MovementType.inSquare)
         {
+            // A fade still running from Hide would hide the hand again.
+            StopAllCoroutines();
             canvasGroup.gameObject.SetActive(true);
             canvasGroup.alpha = 1f;
         }

@@ -81,6 +81,8 @@ public class TutorialWheelHandController : MonoBehaviour
 
     public void Show()
     {
+        // A fade still running from Hide would hide the hand again.
+        StopAllCoroutines();
         canvasGroup.gameObject.SetActive(true);
         // Alpha is reset because a prior fade leaves it at or below zero.
         canvasGroup.alpha = 1f;

@@ -186,7 +186,9 @@ public class VkManager : MonoBehaviour
         // A failed download keeps the previous photo and raises nothing.
         if (www.error == null)
         {
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
+            // Each read of www.texture makes a new texture, so it is read once.
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
                 new Vector2(0.5f, 0.5f));
 
             UserPhoto = sprite;
@@ -332,7 +334,8 @@ public class VkManager : MonoBehaviour
             // A failed avatar leaves that friend's Photo null and raises no event.
             if (www.error == null)
             {
-                Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
+                Texture2D texture = www.texture;
+                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
                     new Vector2(0.5f, 0.5f));
                 friend.SetPhoto(sprite);
             }

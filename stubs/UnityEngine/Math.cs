@@ -376,6 +376,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
 
         public static float Clamp(float value, float min, float max)
         {
@@ -425,6 +426,15 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
+        }
+
+        /// <summary>
+        /// The shortest turn from current to target, in -180..180 degrees.
+        /// </summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = ((target - current) % 360 + 360) % 360;
+            return delta > 180 ? delta - 360 : delta;
         }
     }
 

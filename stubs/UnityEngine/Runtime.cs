@@ -28,6 +28,14 @@ namespace UnityEngine
             get { return inFixedStep ? fixedDeltaTime : frameDelta; }
         }
 
+        /// <summary>
+        /// The frame's real length, whatever timeScale is.
+        /// </summary>
+        public static float unscaledDeltaTime
+        {
+            get { return EngineHost.FrameTime; }
+        }
+
         public static float fixedDeltaTime
         {
             get { return 0.02f; }

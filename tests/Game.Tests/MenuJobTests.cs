@@ -60,6 +60,17 @@ namespace Game.Tests
             Assert.Contains("no button Claim", session.Run("click Claim"));
             Assert.Equal(anchors + 50, session.Game.CurrentAmountOfCurrency);
             Assert.True(MissionManager.Instance.GetMissionById(1).IsClaimed);
+
+            using Session allClaimed = new Session(prefs: () =>
+            {
+                PlayerPrefs.SetInt("CurrentMission", 8);
+                for (int id = 1; id <= 7; id++)
+                {
+                    PlayerPrefs.SetInt("Mission is done " + id, 1);
+                    PlayerPrefs.SetInt("Mission is claimed " + id, 1);
+                }
+            });
+            Assert.Contains("text Mission Done Mark: Done", allClaimed.Run("click Missions", "wait 2", "screen"));
         }
 
         [Fact]

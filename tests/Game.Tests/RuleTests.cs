@@ -5,6 +5,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -227,12 +229,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReloadedGameSceneLeavesNoHandlersOnItsDestroyedObjects()
+        {
+            using Session session = new Session();
+            session.Run("click Vk", "wait 3");
+            AudioSource oldMusic = SoundController.Instance.GetComponent<AudioSource>();
+            Text oldUserName = EngineHost.Roots().SelectMany(r => r.GetComponentsInChildren<Text>(true)).First(t => t.name == "User Name");
+            SceneManager.LoadScene(1);
+            session.Run("wait 4");
+
+            IEnumerable<object> handlers = typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                .Select(f => f.GetValue(null)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target);
+            Assert.All(handlers.OfType<UnityEngine.Object>(), target => Assert.True(target != null, target.GetType().Name));
+            session.Run("click Sound");
+            Assert.Equal(1, oldMusic.volume);
+            session.Run("wait 3", "click Vk", "wait 3", "click Log In", "wait 1");
+            Assert.Equal("", oldUserName.text);
+        }
+
+        [Fact]
         public void AGradeBelowFourClosesTheRatePromptWithoutTheStorePage()
         {
             using Session session = new Session();
             GuiRateScreen rate = (GuiRateScreen)typeof(RateManager).GetField("guiRateScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RateManager.Instance);
             rate.SetActive(true);
-            string graded = session.Run("wait 0.5", "click Star 3", "wait 1");
+            session.Run("wait 0.5");
+            Time.timeScale = 0;
+            string graded = session.Run("click Star 3", "wait 1");
             Assert.Contains("User Grade Grade=3", graded);
             Assert.DoesNotContain("open URL", graded);
             Assert.False(rate.gameObject.activeSelf);

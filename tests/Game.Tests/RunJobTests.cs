@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +23,15 @@ namespace Game.Tests
             Assert.NotNull(GameController.Instance);
             Assert.True(ads == AdManager.Instance && VkManager.Instance != null && AnalyticsManager.Instance != null);
             Assert.Contains("Appodeal: show BANNER_BOTTOM", printed);
+
+            ads.TurnOffAds();
+            Assert.Contains("Appodeal: hide BANNER_BOTTOM", session.Run("wait 0.1"));
+            ads.ContinueBanner();
+            Assert.DoesNotContain("show BANNER_BOTTOM", session.Run("wait 8"));
+
+            SceneManager.LoadScene(0);
+            session.Run("wait 0.1");
+            Assert.Single(Session.FindAll<LocalizationFontController>());
         }
 
         [Fact]
@@ -50,8 +60,14 @@ namespace Game.Tests
             float boat = session.Game.CurrentPlayer.transform.position.y;
             Assert.All(first.GetComponentsInChildren<AnchorPoint>().Concat<Component>(first.GetComponentsInChildren<ShieldPoint>()),
                 point => Assert.True(point.transform.position.y > boat + 1));
+            TutorialBarrelHandController hand = Session.Find<TutorialBarrelHandController>();
+            hand.Hide();
+            session.Run("wait 0.2");
+            hand.Show(new Vector3(0, 1.4f, 0));
+            session.Run("wait 0.5");
+            Assert.True(hand.gameObject.activeSelf);
             session.Steer(12);
-            Assert.InRange(session.Game.CurrentAmountOfPoints, 119, 123);
+            Assert.InRange(session.Game.CurrentAmountOfPoints, 126, 130);
             Assert.Contains("text Score: " + Mathf.RoundToInt(session.Game.CurrentAmountOfPoints), session.Run("screen"));
             Assert.True(first == null);
             Tail[] tiles = Session.FindAll<Tail>();
