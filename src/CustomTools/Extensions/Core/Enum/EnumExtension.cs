@@ -35,10 +35,7 @@ namespace CustomTools.Extensions.Core.Enum
 			case System.TypeCode.UInt64:
 				return (System.Convert.ToUInt64(e) & System.Convert.ToUInt64(value)) != 0UL;
 			default:
-				throw new System.InvalidOperationException(string.Format("The comparison of the type {0} is not implemented.", new object[]
-					{
-						e.GetType().Name
-					}));
+				throw new System.InvalidOperationException(string.Format("The comparison of the type {0} is not implemented.", e.GetType().Name));
 			}
 		}
 

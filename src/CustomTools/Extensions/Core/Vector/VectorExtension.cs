@@ -42,8 +42,8 @@ namespace CustomTools.Extensions.Core.Vector
 		/// <returns>A Vector2 instance</returns>
 	    public static Vector2 ToVector2(this Vector3 v)
 	    {
-	        // The cast keeps x and y and drops z.
-	        return (Vector2) v;
+	        // The implicit conversion keeps x and y and drops z.
+	        return v;
 	    }
 	    
 	    /// <summary>
@@ -68,7 +68,7 @@ namespace CustomTools.Extensions.Core.Vector
 	    public static Vector2 ToVector2(this Vector4 v)
 	    {
 	        // Keeps x and y, dropping z and w.
-	        return (Vector2) v;
+	        return v;
         }
 	    
 	    /// <summary>
@@ -79,7 +79,7 @@ namespace CustomTools.Extensions.Core.Vector
 	    public static Vector3 ToVector3(this Vector4 v)
 	    {
 	        // Keeps x, y and z, dropping w.
-	        return (Vector3) v;
+	        return v;
 	    }
 
         /// <summary>
