@@ -128,9 +128,9 @@ namespace CustomTools.ReadWriteCsv {
             if (row.LineText == null)
                 return false;
 
-            // rows is the index of the next field to store.
+            // columns is the index of the next field to store.
             int pos = 0;
-            int rows = 0;
+            int columns = 0;
 
             // A trailing comma leaves pos at the end, so one empty last field is read. Example: "a,"
             // reads as "a" and "".
@@ -178,13 +178,13 @@ namespace CustomTools.ReadWriteCsv {
                 }
 
                 // Add field to list
-                if (rows < row.Count)
-                    row[rows] = value;
+                if (columns < row.Count)
+                    row[columns] = value;
                 else
                     row.Add(value);
                 // Slots already in the row are overwritten first, so a CsvRow can be reused
                 // between calls. Leftover slots are removed after the loop.
-                rows++;
+                columns++;
 
                 // Eat up to and including next comma
                 while (pos < row.LineText.Length && !row.LineText[pos].Equals(',')) {
@@ -196,8 +196,8 @@ namespace CustomTools.ReadWriteCsv {
             }
 
             // Delete any unused items
-            while (row.Count > rows)
-                row.RemoveAt(rows);
+            while (row.Count > columns)
+                row.RemoveAt(columns);
 
             // Return true if any columns read
             return (row.Count > 0);
