@@ -287,12 +287,12 @@ public class DemoTail : MonoBehaviour {
         EdgeCollider2D edgeCollider2D = GetComponentInChildren<EdgeCollider2D>();
         // Points come back in reverse of the collider's order, converted to world space.
         IEnumerable<Vector2> reversed = edgeCollider2D.points.Reverse();
-        List<Vector3> points2D = new List<Vector3>();
+        List<Vector3> worldPoints = new List<Vector3>();
         foreach (var point in reversed)
         {
-            points2D.Add(transform.TransformPoint(point));
+            worldPoints.Add(transform.TransformPoint(point));
         }
 
-        return points2D;
+        return worldPoints;
     }
 }

@@ -14,9 +14,9 @@ public class EnvironmentPoint : MonoBehaviour
         Vector3 prevPoint = Vector3.zero;
         for (int i = 0; i < 360; i++)
         {
-            float xxx = radius * Mathf.Cos(i * Mathf.Deg2Rad);
-            float yyy = radius * Mathf.Sin(i * Mathf.Deg2Rad);
-            Vector3 point = transform.position + new Vector3(xxx, yyy);
+            float x = radius * Mathf.Cos(i * Mathf.Deg2Rad);
+            float y = radius * Mathf.Sin(i * Mathf.Deg2Rad);
+            Vector3 point = transform.position + new Vector3(x, y);
 
             if (prevPoint != Vector3.zero)
             {
