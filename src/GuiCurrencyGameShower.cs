@@ -70,7 +70,7 @@ public class GuiCurrencyGameShower : GuiBase
     {
         UpdateBalance();
         StopAllCoroutines();
-        balanceText.transform.localScale = new Vector3(1, 1, 1);
+        balanceText.transform.localScale = new Vector3(minScaleIncrement, minScaleIncrement, minScaleIncrement);
         SetAlpha(1f);
     }
     
@@ -103,7 +103,8 @@ public class GuiCurrencyGameShower : GuiBase
             timer += Time.deltaTime;
             timer = Mathf.Clamp(timer, 0f, timeOfAnimation);
             balanceText.transform.localScale =
-                Vector3.Lerp(balanceText.transform.localScale, new Vector3(1, 1, 1), timer / timeOfAnimation);
+                Vector3.Lerp(balanceText.transform.localScale,
+                    new Vector3(minScaleIncrement, minScaleIncrement, minScaleIncrement), timer / timeOfAnimation);
         }
 
         timer = 0f;
