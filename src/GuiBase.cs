@@ -123,8 +123,8 @@ public abstract class GuiBase : MonoBehaviour
 
 	List<GuiFadeAnimation> ReverseAndGet()
 	{
-		List<GuiFadeAnimation> animation = new List<GuiFadeAnimation>(animations);
-		animation.Reverse();
-		return animation;
+		List<GuiFadeAnimation> reversed = new List<GuiFadeAnimation>(animations);
+		reversed.Reverse();
+		return reversed;
 	}
 }

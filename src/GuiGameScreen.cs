@@ -130,9 +130,9 @@ public class GuiGameScreen : GuiBase
     /// One-shot handler: it unsubscribes itself so a pooled anchor does not pulse the balance again
     /// on a later flight.
     /// </summary>
-    void BalanceTextAnimation(GuiFlyingAnchor an)
+    void BalanceTextAnimation(GuiFlyingAnchor anchor)
     {
-        an.OnFlyEnd -= BalanceTextAnimation;
+        anchor.OnFlyEnd -= BalanceTextAnimation;
         balanceText.StartAnimation();
     }
 }

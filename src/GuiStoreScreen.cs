@@ -112,9 +112,9 @@ public class GuiStoreScreen : GuiBase
 
     private void SetUpBoat(int number)
     {
-        Boat cahcedBoat = new Boat(number);
+        Boat boat = new Boat(number);
         GuiBoat newBoat = Instantiate(guiBoatPrefab);
-        newBoat.Initialize(cahcedBoat);
+        newBoat.Initialize(boat);
         newBoat.transform.SetParent(horizontalLayoutGroup.transform, false);
         ArrayExtensions.Add(ref boats, newBoat);
     }

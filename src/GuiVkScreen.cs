@@ -90,10 +90,10 @@ public class GuiVkScreen : GuiBase
             return;
         }
 
-        foreach (var item in friends)
+        foreach (var friend in friends)
         {
             GuiFriend newFriend = Instantiate(friendPrefab);
-            newFriend.Initialize(item);
+            newFriend.Initialize(friend);
             newFriend.transform.SetParent(friendsLayout.transform);
             // Reset scale because SetParent here keeps world transform, which would distort the
             // prefab inside a scaled canvas.
