@@ -30,8 +30,8 @@ public class GameController : MonoBehaviour
 
     [SerializeField] private TutorialBarrelHandController tutorialHand;
     private Vector3 prevLoc;
-    private float cuTimer;
-    private float updateTimer;
+    private float backwardTimer;
+    private float forwardTimer;
 
     [SerializeField] private List<TrailDifficultSetting> trailsDifficulty = new List<TrailDifficultSetting>();
     [SerializeField] private List<BarrelDifficultSetting> barrelsDifficulty = new List<BarrelDifficultSetting>();
@@ -57,7 +57,7 @@ public class GameController : MonoBehaviour
     /// Seconds of continuous backward movement before the police chase starts; fixed here,
     /// independent of timeBeforeStart.
     /// </summary>
-    private float timer = 3;
+    private float backwardTimeBeforePolice = 3;
 
     public CurrencyHasBeenChanged CurrencyHasBeenUpdated = new CurrencyHasBeenChanged();
     public PlayerBoatHasBeenChanged PlayerBoatHasBeenUpdated = new PlayerBoatHasBeenChanged();
@@ -230,7 +230,7 @@ public class GameController : MonoBehaviour
             return;
         }
 
-        cuTimer = 0;
+        backwardTimer = 0;
 
         ShowLooseScreen();
         CurrentPlayer.SetUpSpeed(0);
@@ -268,7 +268,7 @@ public class GameController : MonoBehaviour
         CurrentPlayer.TurnOffShield();
 
         CurrentGameStatus = GameStatus.Police;
-        cuTimer = 0;
+        backwardTimer = 0;
 
         GameStatusChanged.Invoke(CurrentGameStatus);
 
@@ -372,32 +372,33 @@ public class GameController : MonoBehaviour
         // Only the sign of the y velocity matters; dividing by deltaTime does not change it.
         if (((CurrentPlayer.transform.position - prevLoc) / Time.deltaTime).y >= 0)
         {
-            updateTimer += Time.deltaTime;
+            forwardTimer += Time.deltaTime;
 
-            // After 2 seconds of forward movement the stall timer drains instead of resetting, so
-            // short reversals add up.
-            if (updateTimer >= 2 && cuTimer > 0)
+            // After 2 seconds of forward movement the backward timer drains instead of resetting,
+            // so short reversals add up.
+            if (forwardTimer >= 2 && backwardTimer > 0)
             {
-                cuTimer -= Time.deltaTime;
+                backwardTimer -= Time.deltaTime;
 
-                if (cuTimer <= 0)
+                if (backwardTimer <= 0)
                 {
-                    updateTimer = 0;
-                    cuTimer = 0;
+                    forwardTimer = 0;
+                    backwardTimer = 0;
                 }
             }
         }
         else
         {
-            updateTimer = 0;
-            // Backward movement accumulates; reaching timer (3 s) triggers the police chase.
-            cuTimer += Time.deltaTime;
+            forwardTimer = 0;
+            // Backward movement accumulates; reaching backwardTimeBeforePolice (3 s) triggers the
+            // police chase.
+            backwardTimer += Time.deltaTime;
 
 
-            if (cuTimer >= timer)
+            if (backwardTimer >= backwardTimeBeforePolice)
             {
-                updateTimer = 0;
-                cuTimer = 0;
+                forwardTimer = 0;
+                backwardTimer = 0;
                 EndGameWithPolice();
             }
         }
@@ -409,8 +410,8 @@ public class GameController : MonoBehaviour
     {
         // Linear ramp clamped to [0, 1]: with 3.5 to 4.5 over 500 points, 250 points gives 4.0,
         // and 500 or more stays at 4.5.
-        float gap = startBoatSpeed + ((maxBoatSpeed - startBoatSpeed) * Mathf.Clamp(CurrentAmountOfPoints / amountOfPointsWhenMaxSpeedReached, 0, 1));
-        CurrentPlayer.SetUpSpeed(gap);
+        float speed = startBoatSpeed + ((maxBoatSpeed - startBoatSpeed) * Mathf.Clamp(CurrentAmountOfPoints / amountOfPointsWhenMaxSpeedReached, 0, 1));
+        CurrentPlayer.SetUpSpeed(speed);
     }
 
     private void InstantiateNewPlayer()
