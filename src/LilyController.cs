@@ -12,7 +12,7 @@ public class LilyController : MonoBehaviour {
     [SerializeField] private float length = 1f;
     [SerializeField] private float speed = 1f;
 
-    float duration;
+    float startDelay;
 
     Vector3 endPos;
     Vector3 startPos;
@@ -23,13 +23,13 @@ public class LilyController : MonoBehaviour {
 
         endPos.y += length;
         // A random 0–1 s start delay keeps several decorations from bobbing in step.
-        duration = Random.Range(0f, 1f);
+        startDelay = Random.Range(0f, 1f);
 
         StartCoroutine(LerpUp());
     }
 
     IEnumerator LerpUp() {
-        yield return new WaitForSeconds(duration);
+        yield return new WaitForSeconds(startDelay);
 
         float progress = 0f;
 

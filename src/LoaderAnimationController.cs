@@ -57,31 +57,30 @@ public class LoaderAnimationController : MonoBehaviour {
 
         while(true) {
             timer = 0f;
-            Vector3 dest = wheel.localEulerAngles;
-            // This local endPos shadows the field and holds the target Euler angles.
-            Vector3 endPos = wheel.localEulerAngles;
+            Vector3 startAngles = wheel.localEulerAngles;
+            Vector3 endAngles = wheel.localEulerAngles;
             // Each cycle turns by −bigRotation, then by +smallRotation. With the defaults (180,
             // 30, 0.8 s each), that nets −150° per 1.6 s cycle.
-            endPos.z -= bigRotation;
+            endAngles.z -= bigRotation;
             while(timer < bigRotationDuration) {
                 yield return null;
                 timer += Time.deltaTime;
                 timer = Mathf.Clamp(timer, 0f, bigRotationDuration);
-                wheel.eulerAngles = Vector3.Lerp(dest, endPos, timer / bigRotationDuration);
+                wheel.eulerAngles = Vector3.Lerp(startAngles, endAngles, timer / bigRotationDuration);
             }
 
             // Called on every cycle, but the fade starts only the first time.
             ShowWaitText();
 
             timer = 0f;
-            dest = wheel.localEulerAngles;
-            endPos = wheel.localEulerAngles;
-            endPos.z += smallRotation;
+            startAngles = wheel.localEulerAngles;
+            endAngles = wheel.localEulerAngles;
+            endAngles.z += smallRotation;
             while(timer < smallRotationDuration) {
                 yield return null;
                 timer += Time.deltaTime;
                 timer = Mathf.Clamp(timer, 0f, smallRotationDuration);
-                wheel.eulerAngles = Vector3.Lerp(dest, endPos, timer / smallRotationDuration);
+                wheel.eulerAngles = Vector3.Lerp(startAngles, endAngles, timer / smallRotationDuration);
             }
         }
     }
