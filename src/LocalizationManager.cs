@@ -111,16 +111,16 @@ public class LocalizationManager {
 
     public void LoadLocalization() {
         // If the resource is missing, an empty stream is parsed, so the dictionary ends up empty.
-        byte[] array = new byte[0];
+        byte[] bytes = new byte[0];
 
         var textFile = Resources.Load<TextAsset>("localization");
 
         if(!textFile.IsNull()) {
-            array = textFile.bytes;
+            bytes = textFile.bytes;
             Resources.UnloadAsset(textFile);
         }
 
-        using(var memoryStream = new MemoryStream(array)) {
+        using(var memoryStream = new MemoryStream(bytes)) {
             using(var csvFileReader = new CsvFileReader(memoryStream)) {
                 // One CsvRow is reused for every read; each container copies the cell strings into
                 // its own dictionary.
@@ -166,11 +166,11 @@ public class LocalizationManager {
 
         // Numeric fallback: "3" returns the third entry in the dictionary's enumeration order,
         // counting from 1.
-        int num = 0;
-        if(int.TryParse(id, out num)) {
-            int num2 = 1;
+        int number = 0;
+        if(int.TryParse(id, out number)) {
+            int position = 1;
             foreach(KeyValuePair<string, LocalizationTextContainer> keyValuePair in this.localizationDictionary) {
-                if(num2++ == num) {
+                if(position++ == number) {
                     return keyValuePair.Value.textLocals[this.Locale];
                 }
             }
