@@ -25,13 +25,13 @@ public class ShitHolder : MonoBehaviour
     /// </summary>
     public ShieldBonus GetShieldObject()
     {
-        foreach (ShieldBonus obj in spawnedShields)
+        foreach (ShieldBonus shield in spawnedShields)
         {
-            if (!obj.gameObject.activeInHierarchy)
+            if (!shield.gameObject.activeInHierarchy)
             {
-                obj.gameObject.SetActive(true);
+                shield.gameObject.SetActive(true);
 
-                return obj;
+                return shield;
             }
         }
 
@@ -40,11 +40,11 @@ public class ShitHolder : MonoBehaviour
 
     private ShieldBonus SpawnOneMoreShieldObject()
     {
-        ShieldBonus newObj = Instantiate(shieldPrefab);
+        ShieldBonus newShield = Instantiate(shieldPrefab);
         // Spawned objects sit under this holder so they share its lifetime.
-        newObj.transform.parent = transform;
-        spawnedShields.Add(newObj);
-        return newObj;
+        newShield.transform.parent = transform;
+        spawnedShields.Add(newShield);
+        return newShield;
     }
 
     /// <summary>
@@ -52,13 +52,13 @@ public class ShitHolder : MonoBehaviour
     /// </summary>
     public AnchorBonus GetAnchorObject()
     {
-        foreach (AnchorBonus obj in spawnedAnchors)
+        foreach (AnchorBonus anchor in spawnedAnchors)
         {
-            if (!obj.gameObject.activeInHierarchy)
+            if (!anchor.gameObject.activeInHierarchy)
             {
-                obj.gameObject.SetActive(true);
+                anchor.gameObject.SetActive(true);
 
-                return obj;
+                return anchor;
             }
         }
 
@@ -67,9 +67,9 @@ public class ShitHolder : MonoBehaviour
 
     private AnchorBonus SpawnOneMoreAnchorObject()
     {
-        AnchorBonus newObj = Instantiate(anchorPrefab);
-        newObj.transform.parent = transform;
-        spawnedAnchors.Add(newObj);
-        return newObj;
+        AnchorBonus newAnchor = Instantiate(anchorPrefab);
+        newAnchor.transform.parent = transform;
+        spawnedAnchors.Add(newAnchor);
+        return newAnchor;
     }
 }

@@ -9,7 +9,7 @@ public class SoundController : MonoBehaviour
     private AudioSource audioSourceMain;
     private AudioSource audioSourceSecond;
     private AudioSource audioSourceThird;
-    private AudioSource audioAudioSourcePolice;
+    private AudioSource audioSourcePolice;
 
     [SerializeField] private AudioClip gameMusic;
     [SerializeField] private AudioClip buttonClick;
@@ -70,7 +70,7 @@ public class SoundController : MonoBehaviour
         audioSourceMain = audioSources[0];
         audioSourceSecond = audioSources[1];
         audioSourceThird = audioSources[2];
-        audioAudioSourcePolice = audioSources[3];
+        audioSourcePolice = audioSources[3];
 
 
         audioSourceMain.clip = gameMusic;
@@ -147,10 +147,10 @@ public class SoundController : MonoBehaviour
         
         // Ducking and the dialog hook are set up only when the siren starts; later calls only
         // adjust volume.
-        if (!audioAudioSourcePolice.isPlaying)
+        if (!audioSourcePolice.isPlaying)
         {
             stopPolice = false;
-            audioAudioSourcePolice.Play();
+            audioSourcePolice.Play();
             StartCoroutine(MuffleMainSound(1));
 
             // Unsubscribing first prevents a duplicate handler on restart.
@@ -158,12 +158,12 @@ public class SoundController : MonoBehaviour
             GuiPoliceDialog.OnClose += StopPoliceSound;
         }
 
-        audioAudioSourcePolice.volume = volume;
+        audioSourcePolice.volume = volume;
     }
 
     public void StopPoliceSound()
     {
-        audioAudioSourcePolice.Stop();
+        audioSourcePolice.Stop();
         stopPolice = true;
     }
 
@@ -197,7 +197,7 @@ public class SoundController : MonoBehaviour
     IEnumerator MuffleMainSoundCoroutine(float duration, float percentage)
     {
         // While the siren plays, its own ducking keeps the music volume.
-        if (!SettingsController.TurnSound || audioAudioSourcePolice.isPlaying)
+        if (!SettingsController.TurnSound || audioSourcePolice.isPlaying)
         {
             yield break;
         }
