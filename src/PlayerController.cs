@@ -216,8 +216,7 @@ public class PlayerController : MonoBehaviour
 
         if (IsAlive && gameController.CurrentGameStatus == GameStatus.Game)
         {
-            var rotate = handWheel.CurrentWheelRotation;
-            var rot = rotate * Vector3.forward * Time.deltaTime * gameController.BoatRotationPower;
+            var rot = handWheel.CurrentWheelRotation * Vector3.forward * Time.deltaTime * gameController.BoatRotationPower;
             Rotate(rot);
         }
     }

@@ -101,8 +101,7 @@ public class StatisticManager : MonoBehaviour
         // time missions.
         if (GameController.Instance.CurrentGameStatus == GameStatus.Game)
         {
-            var delta = CalculateDelta();
-            accumulator += delta;
+            accumulator += CalculateDelta();
             CheckSecond();
         }
     }

@@ -188,10 +188,8 @@ public class VkManager : MonoBehaviour
         {
             // Each read of www.texture makes a new texture, so it is read once.
             Texture2D texture = www.texture;
-            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
+            UserPhoto = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
                 new Vector2(0.5f, 0.5f));
-
-            UserPhoto = sprite;
             UserPhotoUpdated.Invoke(UserPhoto);
         }
     }
@@ -335,9 +333,8 @@ public class VkManager : MonoBehaviour
             if (www.error == null)
             {
                 Texture2D texture = www.texture;
-                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
-                    new Vector2(0.5f, 0.5f));
-                friend.SetPhoto(sprite);
+                friend.SetPhoto(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
+                    new Vector2(0.5f, 0.5f)));
             }
         }
     }
